@@ -1,0 +1,54 @@
+using System;
+using IxreRix.ALLPS;
+
+namespace IxreRix.Classes.AllPS 
+{
+    public static class clsCalls
+    {
+        private static readonly allpsSoapClient client = new allpsSoapClient();
+
+        public static CallResponse Call(CallRequest Request)
+        {
+
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.SystemDefault;
+
+            CallResponse Response = new CallResponse();
+
+            using (allpsSoapClient client = new allpsSoapClient())
+            {      
+                try
+                {    
+                    client.Open();
+                    Response = client.Call(Request);
+                    client.Close();
+                }
+                catch (System.ServiceModel.FaultException oEx)
+                {
+                    client.Close(); 
+                }
+                catch (TimeoutException oEx)
+                {
+                    client.Close();
+                }
+                catch (System.ServiceModel.CommunicationException)
+                {
+                    client.Close();
+                }
+            }
+            return Response;
+        }
+
+        public static CallResponseBody GetResponse(string request)
+        {
+            CallRequestBody RequestBody = new CallRequestBody(request);
+            CallRequest Request = new CallRequest(RequestBody);
+            CallResponseBody ResponseBody = new CallResponseBody();
+            CallResponse Response = new CallResponse(ResponseBody);
+
+            Response = Call(Request);
+
+            return Response.Body;
+        }
+
+    }
+}
