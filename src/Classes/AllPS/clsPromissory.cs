@@ -14,6 +14,7 @@ using IxreRix.ALLPS;
 using System;
 using System.Collections.Generic;
 using System.Data.Linq.SqlClient;
+using IxreRix.Classes.General;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
