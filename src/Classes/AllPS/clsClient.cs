@@ -289,7 +289,12 @@ namespace IxreRix.Classes.AllPS
 
         public static void AddPFClient(Client Client)
         {
+            string Request = BuildAddClientRequest(Client.guid, Client.org_cd, Client.branch_cd, Client.client_no,
+                                Client.id_no, Client.first_name, Client.middle_names, Client.surname,
+                                Client.employer_cd, Client.cell_tel, Client.birth_dt, Client.gender, Client.pp_expiry_dt,
+                                Client.ppi_country, Client.email_address);
 
+            clsCalls.GetResponse(Request);
         }
     }
 }

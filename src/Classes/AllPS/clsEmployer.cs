@@ -165,7 +165,7 @@ namespace IxreRix.Classes.AllPS
             Configs = Context.IntConfigs.FirstOrDefault();
             CallResponseBody ResponseBody = new CallResponseBody();
 
-            string Request = BuildDeleteEmployerRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, EmpNew.DealerId.ToString());
+            string Request = BuildDeleteEmployerRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, CreateDealerNumber(EmpNew.DealerId, EmpNew.PrefixDealer));
 
             ResponseBody = new CallResponseBody();
 
@@ -182,7 +182,7 @@ namespace IxreRix.Classes.AllPS
 
             CallResponseBody ResponseBody = new CallResponseBody();
 
-            string Request = BuildEditEmployerRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, EmpNew.DealerId.ToString(), EmpNew.TradingName, EmpNew.TelNumber.ToString());
+            string Request = BuildEditEmployerRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, CreateDealerNumber(EmpNew.DealerId, EmpNew.PrefixDealer), EmpNew.TradingName, EmpNew.TelNumber.ToString());
 
             ResponseBody = new CallResponseBody();
 
