@@ -90,6 +90,10 @@ namespace IxreRix.Classes.AllPS
                     ResponseBody = clsCalls.GetResponse(Request);
                     Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
 
+                    // Any reply but a batch ends the fetch with its code, 3025 when none is left.
+                    if (Response[1] != clsMessages.Request_successfully_completed.ToString())
+                        break;
+
                     if (Response[1] != "3025")
                     {
                         if (ResponseBody != null)

@@ -161,6 +161,11 @@ namespace IxreRix.Classes.AllPS
                                 Response[1] = "1000";
                             }
                         }
+                        // A not-logged-in reply, or none at all, ends the walk with that code.
+                        if (Response[1] == clsMessages.User_not_logged_in.ToString() || Response[1] == "1000")
+                        {
+                            return NRList;
+                        }
                     }
                 }
                 // Returns every kept instalment across all contracts, or an empty list when none

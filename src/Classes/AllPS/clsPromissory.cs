@@ -116,14 +116,14 @@ namespace IxreRix.Classes.AllPS
             while (RestartValue == "F")
             {
                 Response = new String[2];
-                string req1 = clsEmployer.BuildGetEmployerRequest(guid, cfg.IntOrgCode, cfg.IntBranchCode, "", RestartValue);
+                string req1 = BuildGetPromissoryRequest(guid, cfg.IntOrgCode, cfg.IntBranchCode, "", RestartValue);
                 CallResponseBody resp1 = new CallResponseBody();
                 resp1 = clsCalls.GetResponse(req1);
                 Prom = new Promissory();
                 Prom = DeserializePromissory(resp1.CallResult.ToString(), "GetPromissory", out Response);
                 ResultList.Add(Prom);
 
-                if (Response[1] == "3022")
+                if (Response[1] == "3023")
                 { RestartValue = "T"; }
                 else { RestartValue = "F"; }
             }
