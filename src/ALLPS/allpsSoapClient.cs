@@ -11,10 +11,6 @@ namespace IxreRix.ALLPS
         [MessageBodyMemberAttribute(Name="Call", Namespace="http://intecon.co.za/webservices/allps/", Order=0)]
         public CallRequestBody Body;
         
-        public CallRequest()
-        {
-        }
-        
         public CallRequest(CallRequestBody Body)
         {
             this.Body = Body;
@@ -27,10 +23,6 @@ namespace IxreRix.ALLPS
         
         [DataMemberAttribute(EmitDefaultValue=false, Order=0)]
         public string request;
-        
-        public CallRequestBody()
-        {
-        }
         
         public CallRequestBody(string request)
         {
@@ -64,11 +56,6 @@ namespace IxreRix.ALLPS
         
         public CallResponseBody()
         {
-        }
-        
-        public CallResponseBody(string CallResult)
-        {
-            this.CallResult = CallResult;
         }
     }
     

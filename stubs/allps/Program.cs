@@ -27,7 +27,7 @@ static class Program
         [3015] = "Client already exists", [3016] = "Client referenced by contracts. Client not deleted",
         [3017] = "The employer code is invalid", [3021] = "Client not found", [3022] = "Employer not found",
         [3023] = "Promissory note not found", [3024] = "Instalment not found", [3025] = "Response record not found",
-        [3027] = "Invalid user name or password",
+        [3027] = "Invalid user name or password", [3045] = "A system error was encountered",
     };
 
     static void Main(string[] args)
@@ -153,7 +153,7 @@ static class Program
                 foreach (XElement reply in replies) reply.Remove();
                 return replies.Length == 0 ? Reply(method, 3025) : Reply(method, 207, replies);
             default:
-                return Reply(method, 3000);
+                return Reply(method, 3045);
         }
     }
 }
