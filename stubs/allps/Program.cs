@@ -71,13 +71,13 @@ static class Program
         if (value != "") record = Find(method, key, value);
         else
         {
-            cursors[method] = field(call, "restart") == "T" ? 0 : cursors.GetValueOrDefault(method) + 1;
+            cursors[method] = Field(call, "restart") == "T" ? 0 : cursors.GetValueOrDefault(method) + 1;
             record = data.Elements(method).ElementAtOrDefault(cursors[method]);
         }
         return record == null ? Reply(method, notFound) : Reply(method, 207, record);
     }
 
-    static string field(XElement call, string name) { return ((string)call.Element(name) ?? "").Trim(); }
+    static string Field(XElement call, string name) { return ((string)call.Element(name) ?? "").Trim(); }
 
     // A new record of kind from the call's fields, less the guid
     static XElement Record(string kind, XElement call, Func<string, string> rename = null)
@@ -85,10 +85,13 @@ static class Program
         return new XElement(kind, call.Elements().Where(e => e.Name != "guid").Select(e => new XAttribute(rename == null ? e.Name.LocalName : rename(e.Name.LocalName), e.Value)));
     }
 
+    // AddClient and EditClient send cell_tel_no; GetClient returns it as cell_tel
+    static string ClientField(string name) { return name == "cell_tel_no" ? "cell_tel" : name; }
+
     static XElement Answer(XElement call)
     {
         string method = call.Name.LocalName;
-        Func<string, string> f = name => field(call, name);
+        Func<string, string> f = name => Field(call, name);
         if (method == "OpenAsi")
         {
             if (f("uid") != (string)data.Attribute("uid") || f("pwd") != (string)data.Attribute("pwd")) return Reply(method, 3027);
@@ -127,11 +130,11 @@ static class Program
                 if (client != null) return Reply(method, 3015);
                 if (Find("GetEmployer", "employer_cd", f("employer_cd")) == null) return Reply(method, 3017);
                 if (Find("GetClient", "id_no", f("id_no")) != null) return Reply(method, 3013);
-                data.Add(Record("GetClient", call, n => n == "cell_tel_no" ? "cell_tel" : n));
+                data.Add(Record("GetClient", call, ClientField));
                 return Reply(method, 3014);
             case "EditClient":
                 if (client == null) return Reply(method, 3021);
-                client.ReplaceWith(Record("GetClient", call, n => n == "cell_tel_no" ? "cell_tel" : n));
+                client.ReplaceWith(Record("GetClient", call, ClientField));
                 return Reply(method, 207);
             case "DeleteClient":
                 if (client == null) return Reply(method, 3021);
