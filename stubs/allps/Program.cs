@@ -12,6 +12,7 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
 static class Program
@@ -41,7 +42,15 @@ static class Program
         {
             var context = listener.GetContext();
             string request = XDocument.Load(context.Request.InputStream).Descendants().First(e => e.Name.LocalName == "request").Value;
-            string result = Answer(XElement.Parse(request).Elements().First()).ToString(SaveOptions.DisableFormatting);
+            XElement answer;
+            try { answer = Answer(XElement.Parse(request).Elements().First()); }
+            catch (System.Xml.XmlException)
+            {
+                // Text that isn't well-formed XML gets the system error, under the method name it starts with
+                string method = Regex.Match(request, @"<methods>\s*<(\w+)").Groups[1].Value;
+                answer = Reply(method == "" ? "methods" : method, 3045);
+            }
+            string result = answer.ToString(SaveOptions.DisableFormatting);
             byte[] body = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>"
                 + "<CallResponse xmlns=\"http://intecon.co.za/webservices/allps/\"><CallResult>" + SecurityElement.Escape(result)
                 + "</CallResult></CallResponse></s:Body></s:Envelope>");
