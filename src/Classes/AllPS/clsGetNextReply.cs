@@ -91,10 +91,7 @@ namespace IxreRix.Classes.AllPS
                     Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
 
                     // Any reply but a batch ends the fetch with its code, 3025 when none is left.
-                    if (Response[1] != clsMessages.Request_successfully_completed.ToString())
-                        break;
-
-                    if (Response[1] != "3025")
+                    if (Response[1] == clsMessages.Request_successfully_completed.ToString())
                     {
                         if (ResponseBody != null)
                         {
@@ -113,6 +110,7 @@ namespace IxreRix.Classes.AllPS
                             Response[2] = "Error";
                         }
                     }
+                    else break;
                 }
             }
             catch (Exception ex)
