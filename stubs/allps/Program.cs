@@ -137,7 +137,7 @@ static class Program
                 return Get(call, cursors, "employer_cd", f("employer_cd"), 3022);
             case "AddClient":
                 if (client != null) return Reply(method, 3015);
-                if (Find("GetEmployer", "employer_cd", f("employer_cd")) == null) return Reply(method, 3017);
+                if (employer == null) return Reply(method, 3017);
                 if (Find("GetClient", "id_no", f("id_no")) != null) return Reply(method, 3013);
                 data.Add(Record("GetClient", call, ClientField));
                 return Reply(method, 3014);
