@@ -42,6 +42,7 @@ public class EmployerClientTests
     {
         string guid = Helpers.OpenSession();
         DealerInfo dealer = NewDealer();
+        dealer.TradingName = "Beds & Linen";
         string[] Response;
         clsEmployer.AddEmployer(guid, dealer, out Response);
         Assert.Equal("3005", Response[1]);

@@ -17,7 +17,7 @@ public class ServiceTests
     public void Wrong_credentials_and_closed_sessions_are_refused()
     {
         string[] Response;
-        clsRequests.Deserializer(clsCalls.GetResponse(clsRequests.BuildOpenAsiRequest("finadmin", "wrong", "m", "i", "p", "1")).CallResult, out Response);
+        clsRequests.Deserializer(clsCalls.GetResponse(clsRequests.BuildOpenAsiRequest("finadmin", "wrong&pass<1", "m", "i", "p", "1")).CallResult, out Response);
         Assert.Equal("3027", Response[1]);
 
         string guid = Helpers.OpenSession();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Xml.Linq;
 using FinDataLib;
@@ -45,16 +46,16 @@ namespace IxreRix.Classes.AllPS
                         @"<branch_cd>" + branch_cd + @"</branch_cd>" +
                         @"<client_no>" + client_no + @"</client_no>" +
                         @"<id_no>" + id_no + @"</id_no>" +
-                        @"<first_name>" + first_name + @"</first_name>" +
-                        @"<middle_names>" + middle_names + @"</middle_names>" +
-                        @"<surname>" + surname + @"</surname>" +
+                        @"<first_name>" + SecurityElement.Escape(first_name) + @"</first_name>" +
+                        @"<middle_names>" + SecurityElement.Escape(middle_names) + @"</middle_names>" +
+                        @"<surname>" + SecurityElement.Escape(surname) + @"</surname>" +
                         @"<employer_cd>" + employer_cd + @"</employer_cd>" +
                         @"<cell_tel_no>" + cell_tel_no + @"</cell_tel_no>" +
                         @"<birth_dt>" + birth_dt + @"</birth_dt>" +
                         @"<gender>" + gender + @"</gender>" +
                         @"<pp_expiry_dt>" + pp_expiry_dt + @"</pp_expiry_dt>" +
                         @"<ppi_country>" + ppi_country + @"</ppi_country>" +
-                        @"<email_address>" + email_address + @"</email_address>" +
+                        @"<email_address>" + SecurityElement.Escape(email_address) + @"</email_address>" +
                         @"</AddClient>" +
                         @"</methods>");
             return sb.ToString();
@@ -75,16 +76,16 @@ namespace IxreRix.Classes.AllPS
                         @"<branch_cd>" + branch_cd + @"</branch_cd>" +
                         @"<client_no>" + client_no + @"</client_no>" +
                         @"<id_no>" + id_no + @"</id_no>" +
-                        @"<first_name>" + first_name + @"</first_name>" +
-                        @"<middle_names>" + middle_names + @"</middle_names>" +
-                        @"<surname>" + surname + @"</surname>" +
+                        @"<first_name>" + SecurityElement.Escape(first_name) + @"</first_name>" +
+                        @"<middle_names>" + SecurityElement.Escape(middle_names) + @"</middle_names>" +
+                        @"<surname>" + SecurityElement.Escape(surname) + @"</surname>" +
                         @"<employer_cd>" + employer_cd + @"</employer_cd>" +
                         @"<cell_tel_no>" + cell_tel_no + @"</cell_tel_no>" +
                         @"<birth_dt>" + birth_dt + @"</birth_dt>" +
                         @"<gender>" + gender + @"</gender>" +
                         @"<pp_expiry_dt>" + pp_expiry_dt + @"</pp_expiry_dt>" +
                         @"<ppi_country>" + ppi_country + @"</ppi_country>" +
-                        @"<email_address>" + email_address + @"</email_address>" +
+                        @"<email_address>" + SecurityElement.Escape(email_address) + @"</email_address>" +
                         @"</EditClient>" +
                         @"</methods>");
             return sb.ToString();

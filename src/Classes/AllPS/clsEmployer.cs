@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Xml.Linq;
 using FinDataLib;
@@ -35,7 +36,7 @@ namespace IxreRix.Classes.AllPS
                       @"</guid><org_cd>" + org_cd + 
                       @"</org_cd><branch_cd>" + branch_cd +
                       @"</branch_cd><employer_cd>" + employer_cd +
-                      @"</employer_cd><employer_desc>" + employer_desc +
+                      @"</employer_cd><employer_desc>" + SecurityElement.Escape(employer_desc) +
                       @"</employer_desc><tel_no>" + tel_no +
                       @"</tel_no></AddEmployer></methods>");
                 
@@ -53,7 +54,7 @@ namespace IxreRix.Classes.AllPS
                     @"</guid><org_cd>" + org_cd +
                     @"</org_cd><branch_cd>" + branch_cd +
                     @"</branch_cd><employer_cd>" + employer_cd +
-                    @"</employer_cd><employer_desc>" + employer_desc +
+                    @"</employer_cd><employer_desc>" + SecurityElement.Escape(employer_desc) +
                     @"</employer_desc><tel_no>" + tel_no +
                     @"</tel_no></EditEmployer></methods>");
 

@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Data.Linq.SqlClient;
 using IxreRix.Classes.General;
 using System.Linq;
+using System.Security;
 using System.Windows.Forms;
 using System.Xml.Linq;
 
@@ -25,13 +26,13 @@ namespace IxreRix.Classes.AllPS
     public static class clsPromissory
     {
         /// <summary>
-        /// Builds an AddEmployer method call. Each argument is placed between its tags exactly as
-        /// passed, with no escaping.
+        /// Builds an AddEmployer method call. Each argument is placed between its tags as passed,
+        /// the description escaped as XML text.
         /// </summary>
         public static string BuildAddPromissoryRequest(string guid, string org_cd, string branch_cd, string employer_cd, string employer_desc, string tel_no)
         {
             string req = @"<methods><AddEmployer><guid>" + guid + @"</guid><org_cd>" + org_cd
-                    + @"</org_cd><branch_cd>" + branch_cd + @"</branch_cd><employer_cd>" + employer_cd + @"</employer_cd><employer_desc>" + employer_desc + @"</employer_desc><tel_no>" + tel_no + @"</tel_no></AddEmployer></methods>";
+                    + @"</org_cd><branch_cd>" + branch_cd + @"</branch_cd><employer_cd>" + employer_cd + @"</employer_cd><employer_desc>" + SecurityElement.Escape(employer_desc) + @"</employer_desc><tel_no>" + tel_no + @"</tel_no></AddEmployer></methods>";
             return req;
         }
 
@@ -42,7 +43,7 @@ namespace IxreRix.Classes.AllPS
         {
             string req = @"<methods><EditEmployer><guid>" + guid + @"</guid><org_cd>" + org_cd
                     + @"</org_cd><branch_cd>" + branch_cd + @"</branch_cd><employer_cd>" + employer_cd + @"</employer_cd><employer_desc>"
-                    + employer_desc + @"</employer_desc><tel_no>" + tel_no + @"</tel_no></EditEmployer></methods>";
+                    + SecurityElement.Escape(employer_desc) + @"</employer_desc><tel_no>" + tel_no + @"</tel_no></EditEmployer></methods>";
             return req;
         }
 

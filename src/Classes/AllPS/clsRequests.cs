@@ -6,8 +6,10 @@
  * Deserializer, and the session ends with the CloseAsi request.
  */
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Security;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -17,13 +19,13 @@ namespace IxreRix.Classes.AllPS
     public static class clsRequests
     {
         /// <summary>
-        /// Places the credentials and product details between their tags as passed. user_if is
-        /// always the fixed text allps-ws.
+        /// Places the credentials and product details between their tags, escaped as XML text.
+        /// user_if is always the fixed text allps-ws.
         /// </summary>
         public static string BuildOpenAsiRequest(string uid, string pwd, string machinename, string integrator, string product, string productversion)
         {
-            string req = @"<methods><OpenAsi><uid>" + uid + @"</uid><pwd>" + pwd + @"</pwd><machine>" + machinename
-                    + @"</machine><user_if>allps-ws</user_if><integrator>" + integrator + @"</integrator><product>" + product + @"</product><version>" + productversion
+            string req = @"<methods><OpenAsi><uid>" + SecurityElement.Escape(uid) + @"</uid><pwd>" + SecurityElement.Escape(pwd) + @"</pwd><machine>" + SecurityElement.Escape(machinename)
+                    + @"</machine><user_if>allps-ws</user_if><integrator>" + SecurityElement.Escape(integrator) + @"</integrator><product>" + SecurityElement.Escape(product) + @"</product><version>" + SecurityElement.Escape(productversion)
                     + @"</version></OpenAsi></methods>";
             return req;
         }
