@@ -97,6 +97,12 @@ public class EmployerClientTests
         };
         clsClient.AddPFClient(record);
         Assert.Equal("Khumalo", clsClient.GetClient(guid, record.client_no).surname);
+
+        ClientUser other = NewClient("PF0000900");
+        other.EmailName = "sales&accounts@example.com";
+        other.PPExpiryDate = null;
+        clsClient.AddClient(guid, other, out Response);
+        Assert.Equal("sales&accounts@example.com", clsClient.GetClient(guid, other.InteconClientNumber).email_address);
         Helpers.CloseSession(guid);
     }
 

@@ -235,7 +235,7 @@ namespace IxreRix.Classes.AllPS
             CallResponseBody ResponseBody = new CallResponseBody();
 
             int BirthDate =  FinDataLib.clsDateFunctions.ConvertDateTo8Numeric(Client.BirthDate.Value);
-            int ExpiryDate = FinDataLib.clsDateFunctions.ConvertDateTo8Numeric(Client.PPExpiryDate.Value);
+            string ExpiryDate = Client.PPExpiryDate.HasValue ? FinDataLib.clsDateFunctions.ConvertDateTo8Numeric(Client.PPExpiryDate.Value).ToString() : "";
 
             string Request = BuildAddClientRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, Client.InteconClientNumber,
                                 Client.IdNumber, Client.FirstName, Client.MiddleNames, Client.LastName,
@@ -256,7 +256,7 @@ namespace IxreRix.Classes.AllPS
             Configs = Context.IntConfigs.FirstOrDefault();
 
             int BirthDate = FinDataLib.clsDateFunctions.ConvertDateTo8Numeric(Client.BirthDate.Value);
-            int ExpiryDate = FinDataLib.clsDateFunctions.ConvertDateTo8Numeric(Client.PPExpiryDate.Value);
+            string ExpiryDate = Client.PPExpiryDate.HasValue ? FinDataLib.clsDateFunctions.ConvertDateTo8Numeric(Client.PPExpiryDate.Value).ToString() : "";
 
             CallResponseBody ResponseBody = new CallResponseBody();
 
