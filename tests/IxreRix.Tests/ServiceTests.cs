@@ -1,3 +1,4 @@
+using System;
 using IxreRix.Classes.AllPS;
 using Xunit;
 
@@ -11,6 +12,10 @@ public class ServiceTests
         Assert.Equal("207", Response[1]);
         Assert.False(string.IsNullOrEmpty(guid));
         Assert.Equal("207", Helpers.CloseSession(guid)[1]);
+
+        int loaded = AppDomain.CurrentDomain.GetAssemblies().Length;
+        Helpers.CloseSession(Helpers.OpenSession());
+        Assert.Equal(loaded, AppDomain.CurrentDomain.GetAssemblies().Length);
     }
 
     [Fact]

@@ -148,12 +148,21 @@ namespace IxreRix.Classes.AllPS
 
     public static class SerializationUtil
     {
+        // A serializer made with a root override builds an assembly that is never unloaded, so each
+        // type and root name gets one, made once.
+        private static readonly ConcurrentDictionary<Tuple<Type, string>, XmlSerializer> Serializers = new ConcurrentDictionary<Tuple<Type, string>, XmlSerializer>();
+
+        private static XmlSerializer GetSerializer(Type type, string attr)
+        {
+            return Serializers.GetOrAdd(Tuple.Create(type, attr), key => new XmlSerializer(key.Item1, new XmlRootAttribute(key.Item2)));
+        }
+
         /// <summary>
         /// Reads from the document's root reader, with its root name replaced by attr.
         /// </summary>
         public static T Deserialize<T>(XDocument doc, string attr)
         {
-            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T), new XmlRootAttribute(attr));
+            var serializer = GetSerializer(typeof(T), attr);
             using (var reader = doc.Root.CreateReader())
             {
                 reader.MoveToContent();
@@ -180,7 +189,7 @@ namespace IxreRix.Classes.AllPS
         /// </summary>
         public static List<T> DeserializeList<T>(string xmlString, string attr)
         {
-            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(List<T>), new XmlRootAttribute(attr));
+            var serializer = GetSerializer(typeof(List<T>), attr);
             using (var reader = new StringReader(xmlString))
             {
                 return (List<T>)serializer.Deserialize(reader);
@@ -193,7 +202,7 @@ namespace IxreRix.Classes.AllPS
         /// </summary>
         public static T DeserializeSingle<T>(string xmlString, string attr)
         {
-            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T), new XmlRootAttribute(attr));
+            var serializer = GetSerializer(typeof(T), attr);
             using (var reader = new StringReader(xmlString))
             {
                 return (T)serializer.Deserialize(reader);
