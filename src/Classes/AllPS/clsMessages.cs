@@ -39,13 +39,8 @@ namespace IxreRix.Classes.AllPS
         public const int A_database_error_was_encountered = 3007;
         public const int Employer_deleted_successfully = 3008;
         public const int Employer_referenced_by_clients_Employer_not_deleted = 3009;
-        /// <summary>
-        /// This and the next name share 3009 with
-        /// Employer_referenced_by_clients_Employer_not_deleted, so testing a reply against any of
-        /// them tests for "3009".
-        /// </summary>
-        public const int Invalid_Client_number3011 = 3009;
-        public const int The_Identity_Number_is_not_valid3012 = 3009;
+        public const int Invalid_Client_number3011 = 3011;
+        public const int The_Identity_Number_is_not_valid3012 = 3012;
         public const int The_Identity_Number_has_already_been_used = 3013;
         public const int Client_added_successfully = 3014;
         public const int Client_already_exists = 3015;
@@ -122,33 +117,34 @@ namespace IxreRix.Classes.AllPS
         /// </summary>
         public const int eWallet_request_currently_in_progress = 404;
         /// <summary>
-        /// Every name from here to the end of the list equals 3009, whatever number its name ends
-        /// in, e.g. Invalid_text_field_uid3200 matches a reply_cd of "3009", not "3200".
+        /// A name from here to the end of the list that ends in a number has that number as its
+        /// code, e.g. Invalid_text_field_uid3200 matches a reply_cd of "3200". The others have no
+        /// code of their own here and share 3009.
         /// </summary>
-        public const int Card_linked_from_different_branch_Contact_helpdesk406 = 3009;
+        public const int Card_linked_from_different_branch_Contact_helpdesk406 = 406;
         public const int Invalid_transaction_sequence_specified = 3009;
         public const int Invalid_passport_expiry_date = 3009;
         public const int Branch_not_enabled_for_Social_Grant_EFT = 3009;
-        public const int Invalid_text_field_uid3200 = 3009;
-        public const int Invalid_text_field_pwd3201 = 3009;
-        public const int Invalid_text_field_machine3202 = 3009;
-        public const int Invalid_text_field_guid3203 = 3009;
-        public const int Invalid_text_field_pan3204 = 3009;
-        public const int Invalid_text_field_promissory_id3205 = 3009;
-        public const int Invalid_numeric_field_inst_num3206 = 3009;
-        public const int Invalid_text_field_new_loan_ref_no3207 = 3009;
-        public const int Invalid_text_field_first_name3208 = 3009;
-        public const int Invalid_text_field_surname3209 = 3009;
-        public const int Invalid_text_field_employer_desc3210 = 3009;
-        public const int Invalid_numeric_field_rsa_id3211 = 3009;
-        public const int Invalid_user_interface_type_specified3212 = 3009;
-        public const int Invalid_integrator_fields3213 = 3009;
-        public const int Date_field_first_dt_is_invalid3214 = 3009;
-        public const int Numeric_field_total_amt_is_invalid3215 = 3009;
-        public const int Numeric_field_inst_amt_is_invalid3216 = 3009;
-        public const int Numeric_field_frequency_is_invalid3217 = 3009;
-        public const int Numeric_field_date_adj_is_invalid3218 = 3009;
-        public const int Numeric_field_status_is_invalid3219 = 3009;
+        public const int Invalid_text_field_uid3200 = 3200;
+        public const int Invalid_text_field_pwd3201 = 3201;
+        public const int Invalid_text_field_machine3202 = 3202;
+        public const int Invalid_text_field_guid3203 = 3203;
+        public const int Invalid_text_field_pan3204 = 3204;
+        public const int Invalid_text_field_promissory_id3205 = 3205;
+        public const int Invalid_numeric_field_inst_num3206 = 3206;
+        public const int Invalid_text_field_new_loan_ref_no3207 = 3207;
+        public const int Invalid_text_field_first_name3208 = 3208;
+        public const int Invalid_text_field_surname3209 = 3209;
+        public const int Invalid_text_field_employer_desc3210 = 3210;
+        public const int Invalid_numeric_field_rsa_id3211 = 3211;
+        public const int Invalid_user_interface_type_specified3212 = 3212;
+        public const int Invalid_integrator_fields3213 = 3213;
+        public const int Date_field_first_dt_is_invalid3214 = 3214;
+        public const int Numeric_field_total_amt_is_invalid3215 = 3215;
+        public const int Numeric_field_inst_amt_is_invalid3216 = 3216;
+        public const int Numeric_field_frequency_is_invalid3217 = 3217;
+        public const int Numeric_field_date_adj_is_invalid3218 = 3218;
+        public const int Numeric_field_status_is_invalid3219 = 3219;
         public const int Numeric_field_tel_no_is_invalid = 3009;
         public const int Date_field_start_dt_is_invalid = 3009;
         public const int Text_field_ifee_type_is_invalid = 3009;
