@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using IxreRix.Classes.AllPS;
 using Xunit;
 
@@ -30,5 +31,6 @@ public class ServiceTests
         Assert.Equal("3000", Helpers.CloseSession(guid)[1]);
         clsEmployer.AddEmployer(guid, new FinDataLib.DealerInfo { DealerId = 1, PrefixDealer = "PF", TradingName = "Closed", TelNumber = "1" }, out Response);
         Assert.Equal("3000", Response[1]);
+        Assert.True(Task.Run(() => { clsClient.GetClientList(guid); clsEmployer.GetEmployerList(guid); clsPromissory.GetPromissoryList(guid); }).Wait(TimeSpan.FromSeconds(30)));
     }
 }

@@ -173,7 +173,7 @@ namespace IxreRix.Classes.AllPS
 
                 Response.Add(Cli);
 
-                if (Res[1] == "3021")
+                if (Res[1] != clsMessages.Request_successfully_completed.ToString())
                     restart = "T";
                 else
                     restart = "F";

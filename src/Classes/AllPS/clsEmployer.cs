@@ -131,7 +131,7 @@ namespace IxreRix.Classes.AllPS
 
                 Employers.Add(Emp);
 
-                if (Res[1] == "3022")
+                if (Res[1] != clsMessages.Request_successfully_completed.ToString())
                     restart = "T";
                 else
                     restart = "F";

@@ -124,7 +124,7 @@ namespace IxreRix.Classes.AllPS
                 Prom = DeserializePromissory(resp1.CallResult.ToString(), "GetPromissory", out Response);
                 ResultList.Add(Prom);
 
-                if (Response[1] == "3023")
+                if (Response[1] != clsMessages.Request_successfully_completed.ToString())
                 { RestartValue = "T"; }
                 else { RestartValue = "F"; }
             }
