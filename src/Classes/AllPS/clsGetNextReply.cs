@@ -88,10 +88,12 @@ namespace IxreRix.Classes.AllPS
 
                     ResponseBody = new CallResponseBody();
                     ResponseBody = clsCalls.GetResponse(Request);
-                    Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
+                    if (ResponseBody != null)
+                        Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
 
-                    // Any reply but a batch ends the fetch with its code, 3025 when none is left.
-                    if (Response[1] == clsMessages.Request_successfully_completed.ToString())
+                    // Any reply but a batch ends the fetch with its code, 3025 when none is left, and
+                    // no reply at all ends it with 1000.
+                    if (ResponseBody == null || Response[1] == clsMessages.Request_successfully_completed.ToString())
                     {
                         if (ResponseBody != null)
                         {
@@ -108,6 +110,7 @@ namespace IxreRix.Classes.AllPS
                             Response[0] = "Could not establish a connection with Intecon!";
                             Response[1] = "1000";
                             Response[2] = "Error";
+                            break;
                         }
                     }
                     else break;
@@ -115,7 +118,8 @@ namespace IxreRix.Classes.AllPS
             }
             catch (Exception ex)
             {
-
+                // The replies already read are kept, and the failure is reported as the system error
+                Response = new string[] { ex.Message, clsMessages.A_system_error_was_encountered.ToString(), "Error" };
             }
 
             return oNextReply;
