@@ -156,6 +156,7 @@ static class Program
                 return f("contract_ref") != "" ? Get(call, cursors, "loan_ref_no", f("contract_ref"), 3023)
                     : Get(call, cursors, "promissory_id", f("promissory_id"), 3023);
             case "GetInstalment":
+                if (Find("GetPromissory", "promissory_id", f("promissory_id")) == null) return Reply(method, 3023);
                 XElement instalment = data.Elements(method).FirstOrDefault(r => (string)r.Attribute("promissory_id") == f("promissory_id") && (string)r.Attribute("inst_num") == f("inst_num"));
                 return instalment == null ? Reply(method, 3024) : Reply(method, 207, instalment);
             case "GetNextReply":

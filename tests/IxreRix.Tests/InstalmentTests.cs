@@ -31,6 +31,9 @@ public class InstalmentTests
         Helpers.Sql("INSERT INTO InteconContract (ClientNumber, Initials, Surname, Empl, Reference, PromissoryID, Status, CreateDate, Value, InstAmt) VALUES ('C000001', 'T', 'Mokoena', 'PF0000900', 'PFN-0000000002', 'P000000002', 'ACTIVE', '2026-07-01', 1200, 100)");
         Helpers.Sql("INSERT INTO AgreementPromissory VALUES ('P000000002', TRUE, @p0)", Helpers.NextId());
         Helpers.Sql("INSERT INTO InteconInstallment (PromissoryID, Installment, InstDate, Amount) VALUES ('P000000002', 3, '2026-10-01', 100)");
+        Helpers.Sql("INSERT INTO InteconContract (ClientNumber, PromissoryID, Status, CreateDate, Value, InstAmt) VALUES ('C000001', 'P000000099', 'ACTIVE', '2026-07-01', 1200, 100)");
+        Helpers.Sql("INSERT INTO AgreementPromissory VALUES ('P000000099', TRUE, @p0)", Helpers.NextId());
+        Helpers.Sql("INSERT INTO InteconInstallment (PromissoryID, Installment, InstDate, Amount) VALUES ('P000000099', 3, '2026-10-01', 100)");
         string guid = Helpers.OpenSession();
         string[] Response;
         List<clsInstalments.Instalment> due = clsInstalments.GetInstalment(guid, new DateTime(2026, 12, 10), out Response);

@@ -121,8 +121,9 @@ namespace IxreRix.Classes.AllPS
                                     tmpList = (DeserializeInstalment(GetPromissoryResponse.CallResult.ToString(), "GetInstalment", out Response));
 
                                     // Service dates arrive as yyyyMMdd text, and only the first
-                                    // record's date decides whether the whole batch is kept.
-                                    DateTime InstalmentDate = DateTime.ParseExact(tmpList[0].inst_dt, "yyyyMMdd", CultureInfo.InvariantCulture);
+                                    // record's date decides whether the whole batch is kept. A
+                                    // failure reply holds no instalment and keeps nothing.
+                                    DateTime InstalmentDate = Response[1] == clsMessages.Request_successfully_completed.ToString() ? DateTime.ParseExact(tmpList[0].inst_dt, "yyyyMMdd", CultureInfo.InvariantCulture) : DateTime.MinValue;
                                     // The batch is kept only if that date lies from 14 days before
                                     // FromDate up to FromDate, both ends included.
                                     if (InstalmentDate <= FromDate && InstalmentDate >= FromDate.AddDays(-14))
