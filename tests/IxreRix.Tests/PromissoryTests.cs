@@ -47,6 +47,11 @@ public class PromissoryTests
     [Fact]
     public void ProcessAuthentications_records_an_active_note_once()
     {
+        Notification orphan = LayByWithReply("P000000001", 10);
+        Helpers.Sql("DELETE FROM LayByAgreement WHERE LayById = @p0", orphan.LayByID);
+        Assert.ThrowsAny<Exception>(() => clsPromissory.ProcessAuthentications(new List<Notification> { orphan }, "clerk"));
+        Assert.Equal(0L, Helpers.Sql("SELECT COUNT(*) FROM Notifications WHERE Id = @p0 AND Attended", orphan.Id));
+
         Notification first = LayByWithReply("P000000001", 10), second = LayByWithReply("P000000001", 10);
         clsPromissory.ProcessAuthentications(new List<Notification> { first }, "clerk");
         clsPromissory.ProcessAuthentications(new List<Notification> { second }, "clerk");

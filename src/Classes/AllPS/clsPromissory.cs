@@ -278,7 +278,7 @@ namespace IxreRix.Classes.AllPS
                 }
                 catch (Exception ex)
                 {
-
+                    throw;
                 }
             }
         }
@@ -326,11 +326,11 @@ namespace IxreRix.Classes.AllPS
                     IxreRix.ALLPS.CallResponseBody respSess = new CallResponseBody();
                     respSess = clsCalls.GetResponse(reqSess);
                     String[] responseSess = new String[2];
-                    if (responseSess[1] != "207")
+                    // Deserializer returns the session guid from the first OpenAsi reply.
+                    // Every request that follows in this method must carry that guid.
+                    guid = clsRequests.Deserializer(respSess.CallResult.ToString(), out responseSess);
+                    if (responseSess[1] == "207")
                     {
-                        // Deserializer returns the session guid from the first OpenAsi reply.
-                        // Every request that follows in this method must carry that guid.
-                        guid = clsRequests.Deserializer(respSess.CallResult.ToString(), out responseSess);
                         foreach (Notification Item in NTList)
                         {
                             FinDataLib.NextReply NR = new FinDataLib.NextReply();
@@ -390,7 +390,7 @@ namespace IxreRix.Classes.AllPS
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
 
@@ -414,9 +414,9 @@ namespace IxreRix.Classes.AllPS
                 IxreRix.ALLPS.CallResponseBody respSess = new CallResponseBody();
                 respSess = clsCalls.GetResponse(reqSess);
                 String[] responseSess = new String[2];
-                if (responseSess[1] != "207")
+                guid = clsRequests.Deserializer(respSess.CallResult.ToString(), out responseSess);
+                if (responseSess[1] == "207")
                 {
-                    guid = clsRequests.Deserializer(respSess.CallResult.ToString(), out responseSess);
                     foreach (String item in PromIds)
                     {
                         string[] Response = new string[2];
@@ -448,10 +448,9 @@ namespace IxreRix.Classes.AllPS
             }
             catch (Exception ex)
             {
-
+                throw;
             }
-            // Holds every row added before the loop ended. An empty list means no id got a 207
-            // reply.
+            // Holds every row added. An empty list means no id got a 207 reply.
             return PStatusList;
         }
 
