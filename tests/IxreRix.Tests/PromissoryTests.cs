@@ -64,7 +64,7 @@ public class PromissoryTests
         Assert.True(link.IsActive);
         Assert.Equal(first.LayByID, link.LayById);
         Assert.Equal((int)enumAgreementStatus.Promissory, db.LayByAgreements.Single(x => x.LayById == first.LayByID).LayByStatusId);
-        Assert.Equal("DebitOrder/1", Helpers.Sql("SELECT CONCAT(PaymentMethod, '/', AgreementStatus) FROM LBLookup WHERE LayById = @p0", first.LayByID));
+        Assert.Equal("DebitOrder/" + (int)enumAgreementStatus.Promissory, Helpers.Sql("SELECT CONCAT(PaymentMethod, '/', AgreementStatus) FROM LBLookup WHERE LayById = @p0", first.LayByID));
         Assert.Equal("clerk", Helpers.Sql("SELECT AttendedBy FROM Notifications WHERE Id = @p0 AND Attended AND DateFinalized IS NOT NULL", first.Id));
         Assert.Equal("clerk", Helpers.Sql("SELECT AttendedBy FROM Notifications WHERE Id = @p0 AND Attended", second.Id));
     }

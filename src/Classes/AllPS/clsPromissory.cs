@@ -267,12 +267,11 @@ namespace IxreRix.Classes.AllPS
 
                     using (FinAdmin.LBLocalDataContext LBdb = new LBLocalDataContext())
                     {
-                        // Copies the agreement's instalment method and status, as read at the
-                        // start of this method, into LBLookup through a second data context.
-                        // ProcessAuthentications updates LayByStatusId only after this call
-                        // returns, so LBLookup gets the earlier status. ExecuteCommand passes the
+                        // Copies the agreement's instalment method into LBLookup through a second
+                        // data context, with the Promissory status that ProcessAuthentications
+                        // gives the agreement once this call returns. ExecuteCommand passes the
                         // {0} to {2} placeholders as parameters.
-                        LBdb.ExecuteCommand("UPDATE LBLookup Set PaymentMethod = {0}, AgreementStatus = {1} WHERE LayById = {2}", LB.InstalmentMethod, LB.LayByStatusId, LayById);
+                        LBdb.ExecuteCommand("UPDATE LBLookup Set PaymentMethod = {0}, AgreementStatus = {1} WHERE LayById = {2}", LB.InstalmentMethod, (int)enumAgreementStatus.Promissory, LayById);
                     }
 
                 }
