@@ -243,7 +243,7 @@ namespace IxreRix.Classes.AllPS
                     CallResponseBody CloseResponse = new CallResponseBody();
                     CloseResponse = clsCalls.GetResponse(CloseRequest);
 
-                    if (CloseResponse != null && clsMessages.GetResponseMessage(CloseResponse.CallResult.ToString()).ElementAt(1) == "207")
+                    if (CloseResponse != null && clsMessages.GetResponseMessage(CloseResponse.CallResult.ToString())[1] == clsMessages.Request_successfully_completed.ToString())
                         SessionOpen = false;
                     else
                         SessionOpen = true;

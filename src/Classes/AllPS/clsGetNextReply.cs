@@ -81,7 +81,7 @@ namespace IxreRix.Classes.AllPS
 
             try
             {
-                while (Response[1] != "3025")
+                while (Response[1] != clsMessages.Response_record_not_found.ToString())
                 {
                     System.GC.Collect();
                     System.GC.WaitForPendingFinalizers();

@@ -72,7 +72,7 @@ namespace IxreRix.Classes.AllPS
 
                     // Seeds the code with the success value 207 so the while loop starts, because
                     // any text other than Instalment_not_found's keeps it running.
-                    Response[1] = "207";
+                    Response[1] = clsMessages.Request_successfully_completed.ToString();
                     while (Response[1] != clsMessages.Instalment_not_found.ToString())
                     {
                         // Inst is the highest instalment number already stored for this contract,

@@ -328,7 +328,7 @@ namespace IxreRix.Classes.AllPS
                     // Deserializer returns the session guid from the first OpenAsi reply.
                     // Every request that follows in this method must carry that guid.
                     guid = clsRequests.Deserializer(respSess.CallResult.ToString(), out responseSess);
-                    if (responseSess[1] == "207")
+                    if (responseSess[1] == clsMessages.Request_successfully_completed.ToString())
                     {
                         foreach (Notification Item in NTList)
                         {
@@ -339,7 +339,7 @@ namespace IxreRix.Classes.AllPS
                             NR = context.NextReplies.Where(x => x.Id == Item.RecordID).FirstOrDefault();
                             // Only a reply record with reply_cd 207, response_type 555 and
                             // response_cd 207 leads to a note fetch.
-                            if (NR.reply_cd == "207" && NR.response_type == "555" && NR.response_cd == "207")
+                            if (NR.reply_cd == clsMessages.Request_successfully_completed.ToString() && NR.response_type == "555" && NR.response_cd == clsMessages.Request_successfully_completed.ToString())
                             {
                                 String[] Response = new String[2];
                                 String promNote = NR.promissory_id;
@@ -414,14 +414,14 @@ namespace IxreRix.Classes.AllPS
                 respSess = clsCalls.GetResponse(reqSess);
                 String[] responseSess = new String[2];
                 guid = clsRequests.Deserializer(respSess.CallResult.ToString(), out responseSess);
-                if (responseSess[1] == "207")
+                if (responseSess[1] == clsMessages.Request_successfully_completed.ToString())
                 {
                     foreach (String item in PromIds)
                     {
                         string[] Response = new string[2];
                         String PromItem = item;
                         Promissory Promissory = GetPromissoryNote(guid, PromItem, out Response);
-                        if (Response[1] == "207")
+                        if (Response[1] == clsMessages.Request_successfully_completed.ToString())
                         {
                             PromissoryStatus tmpPStatus = new PromissoryStatus();
                             // The date and instalment are converted in the same way as in
