@@ -239,7 +239,7 @@ namespace IxreRix.Classes.AllPS
 
             string Request = BuildAddClientRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, Client.InteconClientNumber,
                                 Client.IdNumber, Client.FirstName, Client.MiddleNames, Client.LastName,
-                                Client.InteconEmployerCode, Client.CellPhone, BirthDate.ToString(), Client.Gender, ExpiryDate.ToString(),
+                                Client.InteconEmployerCode, Client.CellPhone, BirthDate.ToString(), Client.Gender, ExpiryDate,
                                 Client.PPICountry, Client.EmailName);
 
             ResponseBody = new CallResponseBody();
@@ -262,7 +262,7 @@ namespace IxreRix.Classes.AllPS
 
             string Request = BuildEditClientRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, Client.InteconClientNumber,
                                Client.IdNumber, Client.FirstName, Client.MiddleNames, Client.LastName,
-                               Client.InteconEmployerCode, Client.CellPhone, BirthDate.ToString(), Client.Gender, ExpiryDate.ToString(),
+                               Client.InteconEmployerCode, Client.CellPhone, BirthDate.ToString(), Client.Gender, ExpiryDate,
                                Client.PPICountry, Client.EmailName);
 
             ResponseBody = new CallResponseBody();

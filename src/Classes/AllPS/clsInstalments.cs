@@ -157,7 +157,7 @@ namespace IxreRix.Classes.AllPS
                             }
                             else
                             {
-                                Response[0] = String.Format("Could not establish a connection with Intecon!", clsMessages.User_not_logged_in);
+                                Response[0] = "Could not establish a connection with Intecon!";
                                 // Code 1000 marks that clsCalls.GetResponse returned null.
                                 Response[1] = "1000";
                             }
@@ -215,7 +215,7 @@ namespace IxreRix.Classes.AllPS
                 }
                 else
                 {
-                    Response[0] = String.Format("Could not establish a connection with Intecon!", clsMessages.User_not_logged_in);
+                    Response[0] = "Could not establish a connection with Intecon!";
                     Response[1] = "1000";
                 
             }

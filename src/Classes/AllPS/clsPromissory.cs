@@ -228,9 +228,9 @@ namespace IxreRix.Classes.AllPS
             TypedProm.inst_adj_amt = Prom.inst_adj_amt != null ? Math.Round(Convert.ToDecimal(Prom.inst_adj_amt) / 100, 2) : 0.00M;
             TypedProm.inst_adj_rate = Prom.inst_adj_rate != null ? Math.Round(Convert.ToDecimal(Prom.inst_adj_rate) / 100, 2) : 0.00M;
             // Only the exact text "T" gives true. "F", lowercase "t" and null all give false.
-            TypedProm.allow_tracking = Prom.allow_tracking != null ? Prom.allow_tracking == "T" ? true : false : false;
-            TypedProm.allow_date_chg = Prom.allow_date_chg != null ? Prom.allow_date_chg == "T" ? true : false : false;
-            TypedProm.allow_max_inst = Prom.allow_max_inst != null ? Prom.allow_max_inst == "T" ? true : false : false;
+            TypedProm.allow_tracking = Prom.allow_tracking == "T";
+            TypedProm.allow_date_chg = Prom.allow_date_chg == "T";
+            TypedProm.allow_max_inst = Prom.allow_max_inst == "T";
             TypedProm.mac = Prom.mac;
 
             return TypedProm;
@@ -431,7 +431,7 @@ namespace IxreRix.Classes.AllPS
                             tmpPStatus.promissory_id = Promissory.promissory_id;
                             tmpPStatus.instalment = Promissory.instalment != null ? Math.Round(Convert.ToDecimal(Promissory.instalment) / 100, 2) : 0.00M;
                             // Alert is true only when the status text is exactly ACTIVE.
-                            tmpPStatus.Alert = Promissory.status == "ACTIVE" ? true : false;
+                            tmpPStatus.Alert = Promissory.status == "ACTIVE";
                             PStatusList.Add(tmpPStatus);
                         }
                     }
