@@ -42,10 +42,7 @@ namespace IxreRix.Classes.AllPS
         {
             CallRequestBody RequestBody = new CallRequestBody(request);
             CallRequest Request = new CallRequest(RequestBody);
-            CallResponseBody ResponseBody = new CallResponseBody();
-            CallResponse Response = new CallResponse(ResponseBody);
-
-            Response = Call(Request);
+            CallResponse Response = Call(Request);
 
             return Response.Body;
         }

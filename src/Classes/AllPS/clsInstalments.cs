@@ -63,7 +63,6 @@ namespace IxreRix.Classes.AllPS
                 CallResponseBody  GetPromissoryResponse = new CallResponseBody();
                 using (FINDataContext DBContext = new FINDataContext())
                 {                    
-                List<InteconContract> Promissoryntcontracts = new List<FinDataLib.InteconContract>();
                 // Active contracts with 10-character promissory IDs, created within a year before
                 // FromDate, are loaded into a list first, so the query runs once before any
                 // service call is made.

@@ -241,7 +241,7 @@ namespace IxreRix.Classes.AllPS
         public static void ShowResponseMessage(string[] Response)
         {
             //Show the message
-            string value = DevExpress.XtraEditors.XtraMessageBox.Show("Message: " + Response[0].ToString() + " Code:" + Response[1].ToString() , "Message", MessageBoxButtons.OK, MessageBoxIcon.Information).ToString();
+            DevExpress.XtraEditors.XtraMessageBox.Show("Message: " + Response[0].ToString() + " Code:" + Response[1].ToString() , "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
     }
 }

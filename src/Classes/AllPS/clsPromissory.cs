@@ -139,7 +139,6 @@ namespace IxreRix.Classes.AllPS
         /// </summary>
         public static Promissory GetPromissoryNote(string guid, string promissory_id, out string[] ResponseR)
         {
-            Promissory Prom = new Promissory();
             FinDataLib.FINDataContext context = new FinDataLib.FINDataContext();
             var cfg = new IntConfig();
             cfg = context.IntConfigs.FirstOrDefault();
@@ -147,7 +146,6 @@ namespace IxreRix.Classes.AllPS
             string req = BuildGetPromissoryRequest(guid, cfg.IntOrgCode, cfg.IntBranchCode, promissory_id);
             CallResponseBody resp = new CallResponseBody();
             resp = clsCalls.GetResponse(req);
-            Prom = new Promissory();
             return DeserializePromissory(resp.CallResult.ToString(), "GetPromissory", out ResponseR);
         }
 
@@ -156,7 +154,6 @@ namespace IxreRix.Classes.AllPS
         /// </summary>
         public static Promissory GetPromissoryNoteByRef(string guid, string contract_ref, out string[] ResponseR)
         {
-            Promissory Prom = new Promissory();
             FinDataLib.FINDataContext context = new FinDataLib.FINDataContext();
             var cfg = new IntConfig();
             cfg = context.IntConfigs.FirstOrDefault();
@@ -164,7 +161,6 @@ namespace IxreRix.Classes.AllPS
             string req = BuildGetPromissoryByRefRequest(guid, cfg.IntOrgCode, cfg.IntBranchCode, contract_ref);
             CallResponseBody resp = new CallResponseBody();
             resp = clsCalls.GetResponse(req);
-            Prom = new Promissory();
             return DeserializePromissory(resp.CallResult.ToString(), "GetPromissory", out ResponseR);
         }
 
@@ -382,7 +378,6 @@ namespace IxreRix.Classes.AllPS
                         CallResponseBody respClose = new CallResponseBody();
                         respClose = clsCalls.GetResponse(reqClose);
                         String[] responseClose = clsMessages.GetResponseMessage(respClose.CallResult.ToString());
-                        Boolean closeSuccess = responseClose[1] == "207" ? true : false;
                         context.Connection.Close();
                     }
                 }
@@ -440,7 +435,6 @@ namespace IxreRix.Classes.AllPS
                     CallResponseBody respClose = new CallResponseBody();
                     respClose = clsCalls.GetResponse(reqClose);
                     String[] responseClose = clsMessages.GetResponseMessage(respClose.CallResult.ToString());
-                    Boolean closeSuccess = responseClose[1] == "207" ? true : false;
                     context.Connection.Close();
                 }
 
