@@ -145,11 +145,7 @@ namespace IxreRix.Classes.AllPS
 
             string Request = BuildGetClientRequest(guid, IntConfig.IntOrgCode, IntConfig.IntBranchCode, "", restart);
 
-            ResponseBody = new CallResponseBody();
-
             ResponseBody = clsCalls.GetResponse(Request);
-
-            Cli = new Client();
 
             Cli = clsClient.DeserializeClient(ResponseBody.CallResult.ToString(), "GetClient", out Res);
 
@@ -159,15 +155,9 @@ namespace IxreRix.Classes.AllPS
 
             while (restart == "F")
             {
-                Res = new string[2];
-
                 Request = BuildGetClientRequest(guid, IntConfig.IntOrgCode, IntConfig.IntBranchCode, "", restart);
 
-                ResponseBody = new CallResponseBody();
-
                 ResponseBody = clsCalls.GetResponse(Request);
-
-                Cli = new Client();
 
                 Cli = clsClient.DeserializeClient(ResponseBody.CallResult.ToString(), "GetClient", out Res);
 
@@ -196,11 +186,7 @@ namespace IxreRix.Classes.AllPS
 
             string Request = BuildGetClientRequest(guid, IntConfig.IntOrgCode, IntConfig.IntBranchCode, ClientNumber);
 
-            ResponseBody = new CallResponseBody();
-
             ResponseBody = clsCalls.GetResponse(Request);
-
-            Response = new Client();
 
             Response = clsClient.DeserializeClient(ResponseBody.CallResult.ToString(), "GetClient", out Res);
 
@@ -217,7 +203,6 @@ namespace IxreRix.Classes.AllPS
 
             foreach (XElement oElement in oClients)
             {
-                oClient = new Client();
                 oClient = SerializationUtil.DeserializeSingle<Client>(oElement.ToString(), MethodElement);
             }
 
@@ -242,8 +227,6 @@ namespace IxreRix.Classes.AllPS
                                 Client.InteconEmployerCode, Client.CellPhone, BirthDate.ToString(), Client.Gender, ExpiryDate,
                                 Client.PPICountry, Client.EmailName);
 
-            ResponseBody = new CallResponseBody();
-
             ResponseBody = clsCalls.GetResponse(Request);
 
             Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
@@ -265,8 +248,6 @@ namespace IxreRix.Classes.AllPS
                                Client.InteconEmployerCode, Client.CellPhone, BirthDate.ToString(), Client.Gender, ExpiryDate,
                                Client.PPICountry, Client.EmailName);
 
-            ResponseBody = new CallResponseBody();
-
             ResponseBody = clsCalls.GetResponse(Request);
 
             Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
@@ -280,8 +261,6 @@ namespace IxreRix.Classes.AllPS
             CallResponseBody ResponseBody = new CallResponseBody();
 
             string Request = BuildDeleteClientRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, Client.InteconClientNumber);
-
-            ResponseBody = new CallResponseBody();
 
             ResponseBody = clsCalls.GetResponse(Request);
 

@@ -103,8 +103,6 @@ namespace IxreRix.Classes.AllPS
 
             string Request = BuildGetEmployerRequest(guid, IntConfig.IntOrgCode, IntConfig.IntBranchCode, "", restart);
 
-            ResponseBody = new CallResponseBody();
-
             ResponseBody = clsCalls.GetResponse(Request);
 
             Employer Emp = new Employer();
@@ -117,15 +115,9 @@ namespace IxreRix.Classes.AllPS
 
             while (restart == "F")
             {
-                Res = new string[2];
-
                 Request = BuildGetEmployerRequest(guid, IntConfig.IntOrgCode, IntConfig.IntBranchCode, "", restart);
 
-                ResponseBody = new CallResponseBody();
-
                 ResponseBody = clsCalls.GetResponse(Request);
-
-                Emp = new Employer();
 
                 Emp = DeserializeEmployer(ResponseBody.CallResult.ToString(), "GetEmployer", out Res);
 
@@ -152,8 +144,6 @@ namespace IxreRix.Classes.AllPS
 
             string Request = BuildAddEmployerRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, EmpNumber, EmpNew.TradingName, EmpNew.TelNumber.ToString());
 
-            ResponseBody = new CallResponseBody();
-
             ResponseBody = clsCalls.GetResponse(Request);
 
             Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
@@ -167,8 +157,6 @@ namespace IxreRix.Classes.AllPS
             CallResponseBody ResponseBody = new CallResponseBody();
 
             string Request = BuildDeleteEmployerRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, CreateDealerNumber(EmpNew.DealerId, EmpNew.PrefixDealer));
-
-            ResponseBody = new CallResponseBody();
 
             ResponseBody = clsCalls.GetResponse(Request);
 
@@ -184,8 +172,6 @@ namespace IxreRix.Classes.AllPS
             CallResponseBody ResponseBody = new CallResponseBody();
 
             string Request = BuildEditEmployerRequest(guid, Configs.IntOrgCode, Configs.IntBranchCode, CreateDealerNumber(EmpNew.DealerId, EmpNew.PrefixDealer), EmpNew.TradingName, EmpNew.TelNumber.ToString());
-
-            ResponseBody = new CallResponseBody();
 
             ResponseBody = clsCalls.GetResponse(Request);
 
@@ -203,7 +189,6 @@ namespace IxreRix.Classes.AllPS
 
            foreach (XElement oElement in oEmps)
             {
-                oEmp = new Employer();
                 oEmp = SerializationUtil.DeserializeSingle<Employer>(oElement.ToString(),MethodElement);
             }
 

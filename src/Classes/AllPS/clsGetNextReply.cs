@@ -86,7 +86,6 @@ namespace IxreRix.Classes.AllPS
                     System.GC.Collect();
                     System.GC.WaitForPendingFinalizers();
 
-                    ResponseBody = new CallResponseBody();
                     ResponseBody = clsCalls.GetResponse(Request);
                     if (ResponseBody != null)
                         Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
@@ -145,8 +144,6 @@ namespace IxreRix.Classes.AllPS
                 Reply = SerializationUtil.DeserializeSingle<NextReply>(oElement.ToString(),MethodElement);
                 Replys.Add(Reply);
             }
-
-            xResponse = new string[2];
 
             xResponse = clsMessages.GetResponseMessage(xmlString);
 

@@ -99,7 +99,6 @@ namespace IxreRix.Classes.AllPS
                         for (int i = Inst; i < Inst + 2; i++)
                         {
                             var xmlRequest = BuildGetInstalmentRequest(guid, IntRec.IntOrgCode, IntRec.IntBranchCode, ptc.PromissoryID, i.ToString());
-                            GetPromissoryResponse = new CallResponseBody();
                             GetPromissoryResponse = clsCalls.GetResponse(xmlRequest);
 
                             if (GetPromissoryResponse != null)
@@ -194,7 +193,6 @@ namespace IxreRix.Classes.AllPS
                 CallResponseBody GetPromissoryResponse = new CallResponseBody();
 
                 var xmlRequest = BuildGetInstalmentRequest(guid, IntRec.IntOrgCode, IntRec.IntBranchCode, promissory_id, inst_num);
-                GetPromissoryResponse = new CallResponseBody();
                 GetPromissoryResponse = clsCalls.GetResponse(xmlRequest);
 
                 if (GetPromissoryResponse != null)

@@ -110,17 +110,14 @@ namespace IxreRix.Classes.AllPS
             string req = BuildGetPromissoryRequest(guid, cfg.IntOrgCode, cfg.IntBranchCode, "", RestartValue);
             CallResponseBody resp = new CallResponseBody();
             resp = clsCalls.GetResponse(req);
-            Prom = new Promissory();
             Prom = DeserializePromissory(resp.CallResult.ToString(), "GetPromissory", out Response);
             ResultList.Add(Prom);
             RestartValue = "F";
             while (RestartValue == "F")
             {
-                Response = new String[2];
                 string req1 = BuildGetPromissoryRequest(guid, cfg.IntOrgCode, cfg.IntBranchCode, "", RestartValue);
                 CallResponseBody resp1 = new CallResponseBody();
                 resp1 = clsCalls.GetResponse(req1);
-                Prom = new Promissory();
                 Prom = DeserializePromissory(resp1.CallResult.ToString(), "GetPromissory", out Response);
                 ResultList.Add(Prom);
 
@@ -312,8 +309,6 @@ namespace IxreRix.Classes.AllPS
                 NTList = NList.Where(x => x.NotificationType == 10).ToList();
                 if (NTList.Count > 0)
                 {
-                    context = new FinDataLib.FINDataContext();
-                    cfg = new IntConfig();
                     cfg = context.IntConfigs.FirstOrDefault();
                     // The session credentials, machine name and product details all come from the
                     // first IntConfig row.
@@ -401,8 +396,6 @@ namespace IxreRix.Classes.AllPS
             FinDataLib.IntConfig cfg = new IntConfig();
             try
             {
-                context = new FinDataLib.FINDataContext();
-                cfg = new IntConfig();
                 cfg = context.IntConfigs.FirstOrDefault();
                 var reqSess = clsRequests.BuildOpenAsiRequest(cfg.Int_uid, cfg.Int_pwd, cfg.Int_machine_name, cfg.Int_integrator, cfg.Int_product, cfg.Int_product_version);
                 IxreRix.ALLPS.CallResponseBody respSess = new CallResponseBody();
