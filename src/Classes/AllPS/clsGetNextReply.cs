@@ -130,13 +130,13 @@ namespace IxreRix.Classes.AllPS
         {
             List<NextReply> Replys = new List<NextReply>();
 
-            XDocument DealerDoc = XDocument.Parse(xmlString);
+            XDocument ReplyDoc = XDocument.Parse(xmlString);
 
             Response = new string[3];
 
             string[] xResponse;
 
-            IEnumerable<XElement> oItems = DealerDoc.Root.Elements(MethodElement);
+            IEnumerable<XElement> oItems = ReplyDoc.Root.Elements(MethodElement);
 
             foreach (XElement oElement in oItems)
             {

@@ -60,7 +60,7 @@ namespace IxreRix.Classes.AllPS
                 // Three slots are made here, but each reply swaps in a new array from
                 // GetResponseMessage or DeserializeInstalment.
                 Response = new string[3];
-                CallResponseBody  GetPromissoryResponse = new CallResponseBody();
+                CallResponseBody  GetInstalmentResponse = new CallResponseBody();
                 using (FINDataContext DBContext = new FINDataContext())
                 {                    
                 // Active contracts with 10-character promissory IDs, created within a year before
@@ -99,12 +99,12 @@ namespace IxreRix.Classes.AllPS
                         for (int i = Inst; i < Inst + 2; i++)
                         {
                             var xmlRequest = BuildGetInstalmentRequest(guid, IntRec.IntOrgCode, IntRec.IntBranchCode, ptc.PromissoryID, i.ToString());
-                            GetPromissoryResponse = clsCalls.GetResponse(xmlRequest);
+                            GetInstalmentResponse = clsCalls.GetResponse(xmlRequest);
 
-                            if (GetPromissoryResponse != null)
+                            if (GetInstalmentResponse != null)
                             {
                                 // Response now holds the reply's own reply_str and reply_cd.
-                                Response = clsMessages.GetResponseMessage(GetPromissoryResponse.CallResult);
+                                Response = clsMessages.GetResponseMessage(GetInstalmentResponse.CallResult);
                                 // A not-logged-in or not-found reply stops this pass over the two
                                 // numbers before the later one is asked for.
                                 if (Response[1] == clsMessages.User_not_logged_in.ToString() || Response[1] == clsMessages.Instalment_not_found.ToString())
@@ -116,7 +116,7 @@ namespace IxreRix.Classes.AllPS
                                     List<Instalment> tmpList = new List<Instalment>();
                                     // Deserialising replaces Response again with the message and
                                     // code read from the same reply.
-                                    tmpList = (DeserializeInstalment(GetPromissoryResponse.CallResult.ToString(), "GetInstalment", out Response));
+                                    tmpList = (DeserializeInstalment(GetInstalmentResponse.CallResult.ToString(), "GetInstalment", out Response));
 
                                     // Service dates arrive as yyyyMMdd text, and only the first
                                     // record's date decides whether the whole batch is kept. A
@@ -190,21 +190,21 @@ namespace IxreRix.Classes.AllPS
                 FinDataLib.IntConfig IntRec = new FinDataLib.IntConfig();
                 IntRec = lDB.IntConfigs.FirstOrDefault();
                 Response = new string[3];
-                CallResponseBody GetPromissoryResponse = new CallResponseBody();
+                CallResponseBody GetInstalmentResponse = new CallResponseBody();
 
                 var xmlRequest = BuildGetInstalmentRequest(guid, IntRec.IntOrgCode, IntRec.IntBranchCode, promissory_id, inst_num);
-                GetPromissoryResponse = clsCalls.GetResponse(xmlRequest);
+                GetInstalmentResponse = clsCalls.GetResponse(xmlRequest);
 
-                if (GetPromissoryResponse != null)
+                if (GetInstalmentResponse != null)
                 {
-                    Response = clsMessages.GetResponseMessage(GetPromissoryResponse.CallResult);
+                    Response = clsMessages.GetResponseMessage(GetInstalmentResponse.CallResult);
                     // Any other code, failure codes included, goes on to DeserializeInstalment,
                     // which returns whatever GetInstalment elements the reply holds.
                     if (Response[1] != clsMessages.Instalment_not_found.ToString()) { 
                     {
                                     
                         List<Instalment> tmpList = new List<Instalment>();
-                        tmpList = (DeserializeInstalment(GetPromissoryResponse.CallResult.ToString(), "GetInstalment", out Response));
+                        tmpList = (DeserializeInstalment(GetInstalmentResponse.CallResult.ToString(), "GetInstalment", out Response));
                         
                         NRList.AddRange(tmpList);
                     }

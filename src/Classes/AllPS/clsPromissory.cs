@@ -169,16 +169,16 @@ namespace IxreRix.Classes.AllPS
         /// </summary>
         public static Promissory DeserializePromissory(string xmlString, string MethodElement, out string[] Response)
         {
-            Promissory update = new Promissory();
-            foreach (XElement unit in XDocument.Parse(xmlString).Root.Elements(MethodElement))
+            Promissory oProm = new Promissory();
+            foreach (XElement oElement in XDocument.Parse(xmlString).Root.Elements(MethodElement))
             {
                 // The root name is overridden with MethodElement, so a GetPromissory element maps
                 // onto the Promissory type.
-                update = SerializationUtil.DeserializeSingle<Promissory>(unit.ToString(), MethodElement);
+                oProm = SerializationUtil.DeserializeSingle<Promissory>(oElement.ToString(), MethodElement);
             }
             Response = clsMessages.GetResponseMessage(xmlString);
 
-            return update;
+            return oProm;
         }
 
         /// <summary>
