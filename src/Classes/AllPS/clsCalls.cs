@@ -22,11 +22,11 @@ namespace IxreRix.Classes.AllPS
                     Response = client.Call(Request);
                     client.Close();
                 }
-                catch (System.ServiceModel.FaultException oEx)
+                catch (System.ServiceModel.FaultException)
                 {
                     client.Close(); 
                 }
-                catch (TimeoutException oEx)
+                catch (TimeoutException)
                 {
                     client.Close();
                 }

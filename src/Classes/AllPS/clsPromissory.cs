@@ -268,7 +268,7 @@ namespace IxreRix.Classes.AllPS
                     }
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     throw;
                 }
@@ -377,7 +377,7 @@ namespace IxreRix.Classes.AllPS
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
@@ -432,7 +432,7 @@ namespace IxreRix.Classes.AllPS
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
