@@ -5,8 +5,6 @@ namespace IxreRix.Classes.AllPS
 {
     public static class clsCalls
     {
-        private static readonly allpsSoapClient client = new allpsSoapClient();
-
         public static CallResponse Call(CallRequest Request)
         {
 
