@@ -87,32 +87,30 @@ namespace IxreRix.Classes.AllPS
                     System.GC.WaitForPendingFinalizers();
 
                     ResponseBody = clsCalls.GetResponse(Request);
-                    if (ResponseBody != null)
-                        Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
 
                     // Any reply but a batch ends the fetch with its code, 3025 when none is left, and
                     // no reply at all ends it with 1000.
-                    if (ResponseBody == null || Response[1] == clsMessages.Request_successfully_completed.ToString())
+                    if (ResponseBody != null)
                     {
-                        if (ResponseBody != null)
-                        {
-                            List<NextReply> oReplys = new List<NextReply>();
-
-                            oReplys = DeserializeNextReply(ResponseBody.CallResult.ToString(), "GetNextReply", out Response);
-
-                            oNextReply.AddRange(oReplys);
-
-                            Response[2] = "";
-                        }
-                        else
-                        {
-                            Response[0] = "Could not establish a connection with Intecon!";
-                            Response[1] = "1000";
-                            Response[2] = "Error";
+                        Response = clsMessages.GetResponseMessage(ResponseBody.CallResult);
+                        if (Response[1] != clsMessages.Request_successfully_completed.ToString())
                             break;
-                        }
+
+                        List<NextReply> oReplys = new List<NextReply>();
+
+                        oReplys = DeserializeNextReply(ResponseBody.CallResult.ToString(), "GetNextReply", out Response);
+
+                        oNextReply.AddRange(oReplys);
+
+                        Response[2] = "";
                     }
-                    else break;
+                    else
+                    {
+                        Response[0] = "Could not establish a connection with Intecon!";
+                        Response[1] = "1000";
+                        Response[2] = "Error";
+                        break;
+                    }
                 }
             }
             catch (Exception ex)
